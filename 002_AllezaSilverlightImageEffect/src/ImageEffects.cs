@@ -61,7 +61,9 @@ namespace Alleza.Silverlight.ImageEffect
         }
         public void SetSource(WriteableBitmap bitmap)
         {
-
+            sourceBitmap = bitmap;
+            width = bitmap.PixelWidth;
+            height = bitmap.PixelHeight;
         }
         //Get a pixel of chooseBitmap
         private int GetPixel(int i, int j)
@@ -685,9 +687,9 @@ namespace Alleza.Silverlight.ImageEffect
                     /***
                      * 2*nVal+1的正方形
                      * *****/
-                    for (x = q - nVal; x <= q + nVal && x < width && x > 0; ++x)
+                    for (x = Math.Max(q - nVal, 0); x <= q + nVal && x < width; ++x)
                     {
-                        for (y = size - nVal; y <= size + nVal && y < height && y > 0; ++y)
+                        for (y = Math.Max(size - nVal, 0); y <= size + nVal && y < height; ++y)
                         {
                             SetPixel(x, y, (int)color);
                         }
