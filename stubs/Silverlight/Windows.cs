@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
@@ -80,7 +81,34 @@ namespace System.Windows
 
         public double Width { get; set; }
         public double Height { get; set; }
+        public string Name { get; set; }
+
+        public event RoutedEventHandler Loaded;
+
+        /// <summary>The element of that name in the tree from here down, or null.</summary>
+        public object FindName(string name)
+        {
+            return Find(this, name);
+        }
+
+        internal void OnLoaded()
+        {
+            if (Loaded != null) Loaded(this, new RoutedEventArgs());
+        }
+
+        private static FrameworkElement Find(UIElement element, string name)
+        {
+            FrameworkElement found = element as FrameworkElement;
+            if (found != null && found.Name == name) return found;
+            return element.VisualChildren().Select(child => Find(child, name)).FirstOrDefault(child => child != null);
+        }
     }
+
+    public class RoutedEventArgs : EventArgs
+    {
+    }
+
+    public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 }
 
 namespace System.Windows.Controls
@@ -98,6 +126,96 @@ namespace System.Windows.Controls
             return Content == null ? base.VisualChildren() : new[] { Content };
         }
     }
+
+    public class ContentControl : Control
+    {
+        public object Content { get; set; }
+    }
+
+    public class Button : ContentControl
+    {
+        public event RoutedEventHandler Click;
+
+        internal void OnClick()
+        {
+            if (Click != null) Click(this, new RoutedEventArgs());
+        }
+    }
+
+    /// <summary>The sdk's Label.</summary>
+    public class Label : ContentControl
+    {
+    }
+
+    public class ComboBox : Control
+    {
+        private int selectedIndex = -1;
+
+        public ComboBox()
+        {
+            Items = new List<object>();
+        }
+
+        public List<object> Items { get; private set; }
+
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        public int SelectedIndex
+        {
+            get { return selectedIndex; }
+            set
+            {
+                if (value == selectedIndex) return;
+                selectedIndex = value;
+                if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs());
+            }
+        }
+    }
+
+    public class SelectionChangedEventArgs : RoutedEventArgs
+    {
+    }
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public abstract class Panel : FrameworkElement
+    {
+        protected Panel()
+        {
+            Children = new List<UIElement>();
+        }
+
+        public List<UIElement> Children { get; private set; }
+
+        internal override IEnumerable<UIElement> VisualChildren()
+        {
+            return Children;
+        }
+    }
+
+    public class Grid : Panel
+    {
+    }
+
+    /// <summary>The browser's save dialog: asks for the file name on standard input; an empty line cancels.</summary>
+    public sealed class SaveFileDialog
+    {
+        private string fileName;
+
+        public string Filter { get; set; }
+
+        public bool? ShowDialog()
+        {
+            Console.WriteLine("Save as (" + Filter + "):");
+            fileName = Console.ReadLine();
+            return !string.IsNullOrEmpty(fileName);
+        }
+
+        public Stream OpenFile()
+        {
+            return File.Create(fileName);
+        }
+    }
 }
 
 namespace System.Windows.Shapes
@@ -108,6 +226,20 @@ namespace System.Windows.Shapes
     }
 
     public sealed class Rectangle : Shape
+    {
+    }
+}
+
+namespace System.Windows.Ink
+{
+    public sealed class Stroke
+    {
+    }
+}
+
+namespace System.Windows.Media.Animation
+{
+    public sealed class Storyboard
     {
     }
 }
