@@ -55,10 +55,9 @@ namespace System.Windows.Media.Imaging
         /// <summary>The started capture source that a VideoBrush shows on the element or below it.</summary>
         private static CaptureSource Camera(UIElement element)
         {
-            Shape shape = element as Shape;
-            VideoBrush brush = shape == null ? null : shape.Fill as VideoBrush;
-            if (brush != null && brush.Source != null && brush.Source.State == CaptureState.Started) return brush.Source;
-            return element.VisualChildren().Select(Camera).FirstOrDefault(camera => camera != null);
+            return element.SelfAndDescendants().OfType<Shape>().Select(shape => shape.Fill as VideoBrush)
+                .Where(brush => brush != null && brush.Source != null && brush.Source.State == CaptureState.Started)
+                .Select(brush => brush.Source).FirstOrDefault();
         }
     }
 

@@ -69,6 +69,12 @@ namespace System.Windows
         {
             return Enumerable.Empty<UIElement>();
         }
+
+        /// <summary>This element and every element below it, depth first.</summary>
+        internal IEnumerable<UIElement> SelfAndDescendants()
+        {
+            return new[] { this }.Concat(VisualChildren().SelectMany(child => child.SelfAndDescendants()));
+        }
     }
 
     public abstract class FrameworkElement : UIElement
@@ -88,19 +94,12 @@ namespace System.Windows
         /// <summary>The element of that name in the tree from here down, or null.</summary>
         public object FindName(string name)
         {
-            return Find(this, name);
+            return SelfAndDescendants().OfType<FrameworkElement>().FirstOrDefault(element => element.Name == name);
         }
 
         internal void OnLoaded()
         {
             if (Loaded != null) Loaded(this, new RoutedEventArgs());
-        }
-
-        private static FrameworkElement Find(UIElement element, string name)
-        {
-            FrameworkElement found = element as FrameworkElement;
-            if (found != null && found.Name == name) return found;
-            return element.VisualChildren().Select(child => Find(child, name)).FirstOrDefault(child => child != null);
         }
     }
 

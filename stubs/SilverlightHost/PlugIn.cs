@@ -19,7 +19,7 @@ public class PlugIn
     {
         application = new VideoCapture.App();
         Handle(application.OnStartup);
-        foreach (FrameworkElement element in Elements(application.RootVisual).OfType<FrameworkElement>())
+        foreach (FrameworkElement element in application.RootVisual.SelfAndDescendants().OfType<FrameworkElement>())
         {
             Handle(element.OnLoaded);
         }
@@ -37,7 +37,7 @@ public class PlugIn
     /// </summary>
     public bool Act(string action)
     {
-        Button button = Elements(application.RootVisual).OfType<Button>().FirstOrDefault(b => Equals(b.Content, action));
+        Button button = application.RootVisual.SelfAndDescendants().OfType<Button>().FirstOrDefault(b => Equals(b.Content, action));
         if (button != null)
         {
             Handle(button.OnClick);
@@ -45,7 +45,7 @@ public class PlugIn
         }
         int space = action.LastIndexOf(' ');
         int index;
-        ComboBox comboBox = space < 0 ? null : Elements(application.RootVisual).OfType<ComboBox>().FirstOrDefault(c => c.Name == action.Substring(0, space));
+        ComboBox comboBox = space < 0 ? null : application.RootVisual.SelfAndDescendants().OfType<ComboBox>().FirstOrDefault(c => c.Name == action.Substring(0, space));
         if (comboBox == null || !int.TryParse(action.Substring(space + 1), out index)) return false;
         Handle(() => comboBox.SelectedIndex = index);
         return true;
@@ -67,11 +67,6 @@ public class PlugIn
         {
             if (!application.OnUnhandledException(e)) throw;
         }
-    }
-
-    private static IEnumerable<UIElement> Elements(UIElement element)
-    {
-        return new[] { element }.Concat(element.VisualChildren().SelectMany(Elements));
     }
 
     private static IEnumerable<string> Lines(UIElement element, string indent)
