@@ -94,6 +94,12 @@ public class ImageEffectsTests
         uint[] expected = Enumerable.Repeat(0xFF363636u, 9).ToArray();
         expected[4] = 0xFFFF0000;
         Assert.Equal(expected, Pixels(effects.GetSource()));
+        // A square selection blends from r1 to r1+r2: the middle row of a 9x5 picture, focus at x 4.
+        effects = new ImageEffects(Bitmap(9, Enumerable.Repeat(0xFFFF0000u, 45).ToArray()));
+        effects.SetChoose(Bitmap(5, new uint[25]), 2, 0);
+        effects.FocalBW();
+        Assert.Equal(new uint[] { 0xFF363636, 0xFF9A1B1B, 0xFFFF0000, 0xFFFF0000, 0xFFFF0000, 0xFFFF0000, 0xFFFF0000, 0xFF9A1B1B, 0xFF363636 },
+            Pixels(effects.GetSource()).Skip(18).Take(9));
     }
 
     [Fact]

@@ -72,8 +72,11 @@ public class PageTests : IDisposable
         Assert.True(plugIn.Act("comboBox1 1"));
         Assert.True(plugIn.Act("Start"));
         Assert.Equal("Rectangle: Started, Camera 2, effect none", Line(plugIn, "Rectangle"));
+        Assert.True(plugIn.Act("comboBox1 0"));
+        Assert.True(plugIn.Act("Start"));
+        Assert.Equal("Rectangle: Started, Camera 1, effect none", Line(plugIn, "Rectangle"));
         Assert.True(plugIn.Act("Stop"));
-        Assert.Equal("Rectangle: Stopped, Camera 2, effect none", Line(plugIn, "Rectangle"));
+        Assert.Equal("Rectangle: Stopped, Camera 1, effect none", Line(plugIn, "Rectangle"));
     }
 
     [Fact]

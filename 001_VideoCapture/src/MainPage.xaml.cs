@@ -17,12 +17,12 @@ namespace VideoCapture
         }
 
         /// <summary>
-        /// Starts the preview. At index 0, or -1 when no camera was listed, SetVideoDevice is not
-        /// called, so the control starts with whatever device it already holds.
+        /// Starts the preview on the selected camera. At -1, when no camera was listed,
+        /// SetVideoDevice is not called.
         /// </summary>
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-            if (comboBox1.SelectedIndex > 0)
+            if (comboBox1.SelectedIndex >= 0)
             {
                 // Combo entries were added in device-index order, so the selected index is passed
                 // straight through as the device index.

@@ -562,7 +562,7 @@ namespace Alleza.Silverlight.ImageEffect
         /// <summary>
         /// Works over the whole source image, not only the selection. Points closer than r1 (half
         /// the selection width) to the selection centre are kept unchanged; farther points are
-        /// blended toward gray, and points beyond (r1+r2)/2 become fully gray.
+        /// blended toward gray, and points at r1+r2 or beyond become fully gray.
         /// </summary>
         public void FocalBW()
         {
@@ -602,7 +602,7 @@ namespace Alleza.Silverlight.ImageEffect
                     p >>= 8;
                     int color = p;
                     g1 = (int)(0.2125 * b + 0.7154 * g + 0.0721 * r);//计算出灰度值
-                    if (len >= r1 && len < (r1 + r2) / 2)
+                    if (len >= r1 && len < r1 + r2)
                     {
                         ratio = tempw * (len - r1);
                         b = (int)((g1 - b) * ratio + b);
