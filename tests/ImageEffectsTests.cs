@@ -58,6 +58,13 @@ public class ImageEffectsTests
         uint[] grid = Enumerable.Range(0, 16).Select(i => 0xFF000000 | (uint)i).ToArray();
         Assert.Equal(Quadrants(0, 3, 12, 15), Run(4, e => e.Mosaic(0, 1), grid));
         Assert.Equal(Quadrants(1, 3, 11, 13), Run(4, e => e.Mosaic(1, 1), grid));
+        // A 6x4 selection in the corner of an 8x6 picture: blocks reach its right and bottom edges, and nothing outside it.
+        ImageEffects effects = new ImageEffects(Bitmap(8, new uint[48]));
+        effects.SetChoose(Bitmap(6, Enumerable.Range(0, 24).Select(i => 0xFF000000 | (uint)i).ToArray()), 2, 2);
+        effects.Mosaic(0, 1);
+        uint[] expected = new uint[48];
+        for (int i = 0; i < 24; i++) expected[(i / 6 + 2) * 8 + i % 6 + 2] = 0xFF000000 | new uint[] { 0, 0, 3, 3, 3, 5 }[i % 6] + (i < 12 ? 0u : 18u);
+        Assert.Equal(expected, Pixels(effects.GetSource()));
     }
 
     static uint[] Quadrants(uint topLeft, uint topRight, uint bottomLeft, uint bottomRight)

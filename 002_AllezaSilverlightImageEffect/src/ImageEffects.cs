@@ -671,10 +671,10 @@ namespace Alleza.Silverlight.ImageEffect
             q = 0;
             // Block centres step by nSize, so neighbouring (2*nVal+1) squares tile the selection
             // without overlapping.
-            while (q < nwidth)
+            while (q - nVal < nwidth)
             {
                 int size = 0;
-                while (size < nheight)
+                while (size - nVal < nheight)
                 {
                     if (nType == 0)
                     {
@@ -687,9 +687,9 @@ namespace Alleza.Silverlight.ImageEffect
                     /***
                      * 2*nVal+1的正方形
                      * *****/
-                    for (x = Math.Max(q - nVal, 0); x <= q + nVal && x < width; ++x)
+                    for (x = Math.Max(q - nVal, 0); x <= q + nVal && x < nwidth; ++x)
                     {
-                        for (y = Math.Max(size - nVal, 0); y <= size + nVal && y < height; ++y)
+                        for (y = Math.Max(size - nVal, 0); y <= size + nVal && y < nheight; ++y)
                         {
                             SetPixel(x, y, (int)color);
                         }
