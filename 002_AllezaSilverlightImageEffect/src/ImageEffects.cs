@@ -24,12 +24,12 @@ namespace Alleza.Silverlight.ImageEffect
 
         public static string[] GetEmboss()
         {
-            string[] p = { "North", "North-East", "East", "South-East", "South", "South-West", "West", "North-West" }; ;
+            string[] p = { "North", "North-East", "East", "South-East", "South", "South-West", "West", "North-West" };
             return p;
         }
         public static string[] GetMosaic()
         {
-            string[] p = { "normal", "soft" }; ;
+            string[] p = { "normal", "soft" };
             return p;
         }
         public static string[] GetNoise()
@@ -128,8 +128,8 @@ namespace Alleza.Silverlight.ImageEffect
         {
             // Always allocates a new bitmap for bitto, so tempBitmap is a fresh snapshot on every
             // call and later writes to the source do not alter it.
-            int tempheight = (int)bitsource.PixelHeight;
-            int tempwidth = (int)bitsource.PixelWidth;
+            int tempheight = bitsource.PixelHeight;
+            int tempwidth = bitsource.PixelWidth;
             bitto = new WriteableBitmap(tempwidth, tempheight);
             for (int j = 0; j < tempheight; j++)
             {
@@ -585,7 +585,7 @@ namespace Alleza.Silverlight.ImageEffect
             {
                 for (y = 0; y < nheight; ++y)
                 {
-                    len = (int)Math.Sqrt((double)((focusX - x) * (focusX - x) + (focusY - y) * (focusY - y)));//画像上的点到聚焦区的距离
+                    len = (int)Math.Sqrt((focusX - x) * (focusX - x) + (focusY - y) * (focusY - y));//画像上的点到聚焦区的距离
 
                     if (len < r1)
                         continue;
@@ -637,7 +637,7 @@ namespace Alleza.Silverlight.ImageEffect
                     nColor >>= 8;
                     // A pixel is set to color1 when its channel average is above nLevel and to
                     // color2 otherwise; both are written as given, alpha included.
-                    if ((nRed + nGreen + nBlue) / 3 > nLevel) SetPixel(x, y, (int)color1); else SetPixel(x, y, (int)color2);
+                    if ((nRed + nGreen + nBlue) / 3 > nLevel) SetPixel(x, y, color1); else SetPixel(x, y, color2);
                 }
             }
         }
@@ -652,7 +652,7 @@ namespace Alleza.Silverlight.ImageEffect
             }
             int color, x, y;
             //2*nVal+1的整数
-            int nSize = (int)(2 * nVal + 1);
+            int nSize = 2 * nVal + 1;
             int[] nMatrix = new int[nSize * nSize];
             int q = 0;//循环变量
             while (q < nSize)
@@ -682,7 +682,7 @@ namespace Alleza.Silverlight.ImageEffect
                     }
                     else
                     {
-                        color = GetColor(q, size, nMatrix, (int)nSize);
+                        color = GetColor(q, size, nMatrix, nSize);
                     }
                     /***
                      * 2*nVal+1的正方形
@@ -691,7 +691,7 @@ namespace Alleza.Silverlight.ImageEffect
                     {
                         for (y = Math.Max(size - nVal, 0); y <= size + nVal && y < nheight; ++y)
                         {
-                            SetPixel(x, y, (int)color);
+                            SetPixel(x, y, color);
                         }
                     }
                     size = size + nSize;
@@ -749,7 +749,7 @@ namespace Alleza.Silverlight.ImageEffect
                     if (nBlueVal < 0) nBlueVal = 0;
                     if (nBlueVal > 255) nBlueVal = 255;
 
-                    color = (int)(nBlueVal | nGreenVal << 8 | nRedVal << 16 | alpha);
+                    color = nBlueVal | nGreenVal << 8 | nRedVal << 16 | alpha;
                     SetPixel(x, y, color);
                 }
             }
@@ -766,7 +766,7 @@ namespace Alleza.Silverlight.ImageEffect
                 {
                     // Reads chooseBitmap and writes the source, so each result uses the original
                     // neighbours.
-                    SetPixel(x, y, (int)GetColor(x, y, matrix, 3));
+                    SetPixel(x, y, GetColor(x, y, matrix, 3));
                 }
             }
         }
@@ -906,9 +906,9 @@ namespace Alleza.Silverlight.ImageEffect
                     memcpy(r_val, ref tempR_val, rSize);
                     memcpy(g_val, ref tempG_val, rSize);
                     memcpy(b_val, ref tempB_val, rSize);
-                    QuickSort(ref tempR_val, (int)nSize);
-                    QuickSort(ref tempG_val, (int)nSize);
-                    QuickSort(ref tempB_val, (int)nSize);
+                    QuickSort(ref tempR_val, nSize);
+                    QuickSort(ref tempG_val, nSize);
+                    QuickSort(ref tempB_val, nSize);
                     // Alpha is the top byte of the last pixel that was read.
                     int color = p;
                     p = tempB_val[half] | tempG_val[half] << 8 | tempR_val[half] << 16 | color << 24;//取排序后的中值色彩
@@ -1163,7 +1163,7 @@ namespace Alleza.Silverlight.ImageEffect
                     if (nRed < 0) nRed = 0;
                     if (nGreen < 0) nGreen = 0;
                     if (nAlpha < 0) nAlpha = 0;
-                    color = (int)(nAlpha | nGreen << 8 | nRed << 16 | first << 24);
+                    color = nAlpha | nGreen << 8 | nRed << 16 | first << 24;
                     SetPixel(x, y, color);
                 }
             }
