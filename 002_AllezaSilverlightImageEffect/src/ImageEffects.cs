@@ -142,11 +142,11 @@ namespace Alleza.Silverlight.ImageEffect
         //get one pixel's three color using given matrix and center(x,y)
         private int GetColor(int x, int y, int[] Matrix, int nSize)
         {
-            int b, g, r;//get the results of Color Channel 
+            int r, g, b;//get the results of Color Channel 
             int v = 0;
             int border1, border2;
             border1 = border2 = 0;
-            b = g = r = border2 + border1;//initialize the variables;
+            r = g = b = border2 + border1;//initialize the variables;
             // border1 becomes the kernel half-width: nSize 3 gives 1, nSize 5 gives 2, so the
             // window is centred on (x, y).
             border1 = nSize - 1;
@@ -172,30 +172,30 @@ namespace Alleza.Silverlight.ImageEffect
                     border2 >>= 8;
                     color = border2;//Alpha Channel
                     /*计算颜色值*/
-                    b += matrix * red;
+                    r += matrix * red;
                     g += matrix * green;
-                    r += matrix * blue;
+                    b += matrix * blue;
                 }
             }
             /*以目标颜色除以和值*/
             if (v != 0)
             {
-                b /= v;
-                g /= v;
                 r /= v;
+                g /= v;
+                b /= v;
             }
             //Red Channel 控制在标定范围内
-            if (b < 0) b = 0;
-            if (b > 255) b = 255;
+            if (r < 0) r = 0;
+            if (r > 255) r = 255;
             //Green
             if (g < 0) g = 0;
             if (g > 255) g = 255;
             //Blue
-            if (r < 0) r = 0;
-            if (r > 255) r = 255;
+            if (b < 0) b = 0;
+            if (b > 255) b = 255;
             // Alpha is taken from the last non-zero kernel cell that was read, not from the centre
             // pixel.
-            border1 = r | g << 8 | b << 16 | color << 24;//最后的颜色数值
+            border1 = b | g << 8 | r << 16 | color << 24;//最后的颜色数值
             return border1;
         }
         /// <summary>
@@ -383,7 +383,7 @@ namespace Alleza.Silverlight.ImageEffect
             // The snapshot must be taken before any SetPixel call, otherwise the running sums
             // would read pixels that were already blurred.
             CopyPixel(sourceBitmap, ref tempBitmap);
-            int r = 0, g = 0, b = 0;
+            int b = 0, g = 0, r = 0;
             int i, j;
             // nVal 2 gives a 5x5 window, so nAverage is 25.
             int nAverage = (2 * nVal + 1) * (2 * nVal + 1);//整个窗口的像素数
@@ -394,7 +394,7 @@ namespace Alleza.Silverlight.ImageEffect
                     int color;
                     if (y == 0)
                     {
-                        r = g = b = 0;
+                        b = g = r = 0;
                         j = -nVal;
                         while (j <= nVal)
                         {
@@ -408,18 +408,16 @@ namespace Alleza.Silverlight.ImageEffect
                                 p >>= 8;
                                 int red = p & 0xFF;
                                 p >>= 8;
-                                // The red and blue names are crossed here as in GetColor; the
-                                // packing below restores the original byte order.
-                                b += red;
+                                r += red;
                                 g += green;
-                                r += blue;
+                                b += blue;
                                 ++i;
                             }
                             ++j;
                         }
                         // Alpha comes from the last pixel that was read.
                         color = p;
-                        p = r / nAverage | g / nAverage << 8 | b / nAverage << 16 | color << 24;
+                        p = b / nAverage | g / nAverage << 8 | r / nAverage << 16 | color << 24;
                     }
                     else
                     {
@@ -433,9 +431,9 @@ namespace Alleza.Silverlight.ImageEffect
                             p >>= 8;
                             int nr = p & 0xFF;
                             p >>= 8;
-                            b += nr;
+                            r += nr;
                             g += ng;
-                            r += nb;
+                            b += nb;
                             p = GetPixel2(i, y - nVal - 1);//前一截颜色的递减
                             nb = p & 0xFF;
                             p >>= 8;
@@ -443,14 +441,14 @@ namespace Alleza.Silverlight.ImageEffect
                             p >>= 8;
                             nr = p & 0xFF;
                             p >>= 8;
-                            b -= nr;
+                            r -= nr;
                             g -= ng;
-                            r -= nb;
+                            b -= nb;
                             ++i;
                         }
                         /*连续操作类似于一滑动窗口的样子*/
                         color = p;
-                        p = r / nAverage | g / nAverage << 8 | b / nAverage << 16 | color << 24;
+                        p = b / nAverage | g / nAverage << 8 | r / nAverage << 16 | color << 24;
                     }
                     SetPixel(x, y, p);//设置颜色值
                 }
@@ -571,7 +569,7 @@ namespace Alleza.Silverlight.ImageEffect
             int focusX = X1 + this.nwidth / 2;
             int focusY = Y1 + this.nheight / 2;
             double ratio;
-            int p, b, g, r, g1;
+            int p, r, g, b, g1;
             // These locals hide the selection-size fields, so the loops cover the full image while
             // r1 and r2 still come from the selection.
             int nwidth = width;//原图
@@ -591,24 +589,21 @@ namespace Alleza.Silverlight.ImageEffect
                         continue;
 
                     p = sourceBitmap.Pixels[y * width + x];//取颜色分量
-                    // These names are reversed: r holds the low (blue) byte and b the red byte.
-                    // The weights are therefore applied to the opposite channels from what the
-                    // names suggest, and the packing at 544 writes them back to their own bytes.
-                    r = p & 0xFF;
+                    b = p & 0xFF;
                     p >>= 8;
                     g = p & 0xFF;
                     p >>= 8;
-                    b = p & 0xFF;
+                    r = p & 0xFF;
                     p >>= 8;
                     int color = p;
-                    g1 = (int)(0.2125 * b + 0.7154 * g + 0.0721 * r);//计算出灰度值
+                    g1 = (int)(0.2125 * r + 0.7154 * g + 0.0721 * b);//计算出灰度值
                     if (len >= r1 && len < r1 + r2)
                     {
                         ratio = tempw * (len - r1);
-                        b = (int)((g1 - b) * ratio + b);
-                        g = (int)((g1 - g) * ratio + g);
                         r = (int)((g1 - r) * ratio + r);
-                        p = r | g << 8 | b << 16 | color << 24;
+                        g = (int)((g1 - g) * ratio + g);
+                        b = (int)((g1 - b) * ratio + b);
+                        p = b | g << 8 | r << 16 | color << 24;
                     }
                     else
                     {
@@ -921,30 +916,30 @@ namespace Alleza.Silverlight.ImageEffect
         /// </summary>
         public void Brightness(int r, int g, int b)
         {
-            int color, i, j, red;
+            int color, green, blue, red;
             int nAlpha;
             for (int x = 0; x < nwidth; ++x)
             {
                 for (int y = 0; y < nheight; ++y)
                 {
                     color = GetPixel(x, y);
-                    j = color & 0xFF;
+                    blue = color & 0xFF;
                     color >>= 8;
-                    i = color & 0xFF;
+                    green = color & 0xFF;
                     color >>= 8;
                     red = color & 0xFF;
                     color >>= 8;
                     nAlpha = color;//alpha通道
                     red += r;//取标定颜色处理
-                    i += g;
-                    j += b;
+                    green += g;
+                    blue += b;
                     if (red < 0) red = 0;//防止越界
                     if (red > 255) red = 255;
-                    if (i < 0) i = 0;
-                    if (i > 255) i = 255;
-                    if (j < 0) j = 0;
-                    if (j > 255) j = 255;
-                    color = j | i << 8 | red << 16 | nAlpha << 24;//第二个颜色通道赋值，第三个为颜色，第四个为alpha通道
+                    if (green < 0) green = 0;
+                    if (green > 255) green = 255;
+                    if (blue < 0) blue = 0;
+                    if (blue > 255) blue = 255;
+                    color = blue | green << 8 | red << 16 | nAlpha << 24;//第二个颜色通道赋值，第三个为颜色，第四个为alpha通道
                     SetPixel(x, y, color);
                 }
             }
@@ -956,31 +951,31 @@ namespace Alleza.Silverlight.ImageEffect
             // maps 0 to 63 and 255 to 190.
             double fx = nVal / 100.0;
             int nAverage = (int)(127.0 * (1 - fx));
-            int color, n, x, y, r, g;
+            int color, b, x, y, r, g;
             for (y = 0; y < nheight; ++y)
             {
                 for (x = 0; x < nwidth; ++x)
                 {
                     color = GetPixel(x, y);//get pixel
-                    n = color & 0xFF;
+                    b = color & 0xFF;
                     color >>= 8;
                     g = color & 0xFF;
                     color >>= 8;
                     r = color & 0xFF;
                     color >>= 8;
-                    int first = color;
+                    int alpha = color;
                     r = (int)(r * fx) + nAverage;//get the contrast of each Channel
                     g = (int)(g * fx) + nAverage;
-                    n = (int)(n * fx) + nAverage;
+                    b = (int)(b * fx) + nAverage;
                     //防止越界
                     if (r < 0) r = 0;
                     if (r > 255) r = 255;
                     if (g < 0) g = 0;
                     if (g > 255) g = 255;
-                    if (n < 0) n = 0;
-                    if (n > 255) n = 255;
+                    if (b < 0) b = 0;
+                    if (b > 255) b = 255;
                     /*获得的单位颜色量*/
-                    color = n | g << 8 | r << 16 | first << 24;//final color
+                    color = b | g << 8 | r << 16 | alpha << 24;//final color
                     SetPixel(x, y, color);//set the final color
                 }
             }
@@ -1145,25 +1140,23 @@ namespace Alleza.Silverlight.ImageEffect
                 for (int x = 0; x < nwidth; x++)
                 {
                     color = GetPixel(x, y);
-                    // Despite the name, nAlpha holds the blue byte and is scaled by ratBlue; the
-                    // real alpha is in first.
-                    nAlpha = color & 0xFF;
+                    nBlue = color & 0xFF;
                     color >>= 8;
                     nGreen = color & 0xFF;
                     color >>= 8;
                     nRed = color & 0xFF;
                     color >>= 8;
-                    int first = color;
+                    nAlpha = color;
                     nRed = (int)(nRed * ratRed);//获得的颜色
                     nGreen = (int)(nGreen * ratGreen);
-                    nAlpha = (int)(nAlpha * ratBlue);
+                    nBlue = (int)(nBlue * ratBlue);
                     if (nRed > 255) nRed = 255;
                     if (nGreen > 255) nGreen = 255;
-                    if (nAlpha > 255) nAlpha = 255;//越界
+                    if (nBlue > 255) nBlue = 255;//越界
                     if (nRed < 0) nRed = 0;
                     if (nGreen < 0) nGreen = 0;
-                    if (nAlpha < 0) nAlpha = 0;
-                    color = nAlpha | nGreen << 8 | nRed << 16 | first << 24;
+                    if (nBlue < 0) nBlue = 0;
+                    color = nBlue | nGreen << 8 | nRed << 16 | nAlpha << 24;
                     SetPixel(x, y, color);
                 }
             }
