@@ -144,13 +144,12 @@ namespace Alleza.Silverlight.ImageEffect
         {
             int r, g, b;//get the results of Color Channel 
             int v = 0;
-            int border1, border2;
-            border1 = border2 = 0;
-            r = g = b = border2 + border1;//initialize the variables;
-            // border1 becomes the kernel half-width: nSize 3 gives 1, nSize 5 gives 2, so the
+            int half, pixel;
+            r = g = b = 0;//initialize the variables;
+            // half becomes the kernel half-width: nSize 3 gives 1, nSize 5 gives 2, so the
             // window is centred on (x, y).
-            border1 = nSize - 1;
-            border1 = border1 / 2;
+            half = nSize - 1;
+            half = half / 2;
             int matrix;
             int color = 0;
             for (int j = 0; j < nSize; j++)
@@ -163,14 +162,14 @@ namespace Alleza.Silverlight.ImageEffect
                     v += matrix;//增加值
                     // The row index j moves along x and the column index i along y, so a kernel
                     // that is not symmetric is applied transposed.
-                    border2 = GetPixel(x - border1 + j, y - border1 + i);//获取对应范围内的像素颜色
-                    int blue = border2 & 0xFF;//Blue Channel 
-                    border2 >>= 8;
-                    int green = border2 & 0xFF;//Green 
-                    border2 >>= 8;
-                    int red = border2 & 0xFF;//Red
-                    border2 >>= 8;
-                    color = border2;//Alpha Channel
+                    pixel = GetPixel(x - half + j, y - half + i);//获取对应范围内的像素颜色
+                    int blue = pixel & 0xFF;//Blue Channel 
+                    pixel >>= 8;
+                    int green = pixel & 0xFF;//Green 
+                    pixel >>= 8;
+                    int red = pixel & 0xFF;//Red
+                    pixel >>= 8;
+                    color = pixel;//Alpha Channel
                     /*计算颜色值*/
                     r += matrix * red;
                     g += matrix * green;
@@ -195,8 +194,7 @@ namespace Alleza.Silverlight.ImageEffect
             if (b > 255) b = 255;
             // Alpha is taken from the last non-zero kernel cell that was read, not from the centre
             // pixel.
-            border1 = b | g << 8 | r << 16 | color << 24;//最后的颜色数值
-            return border1;
+            return b | g << 8 | r << 16 | color << 24;//最后的颜色数值
         }
         /// <summary>
         /// Returns the smallest of the three channel ranges (max minus min) over a
@@ -239,7 +237,7 @@ namespace Alleza.Silverlight.ImageEffect
             return deltaR;
         }
         // 升序排序 - ascending sort
-        void QuickSort(ref int[] p, int nSize)
+        void BubbleSort(ref int[] p, int nSize)
         {
             bool bOk;
             do
@@ -668,28 +666,28 @@ namespace Alleza.Silverlight.ImageEffect
             // without overlapping.
             while (q - nVal < nwidth)
             {
-                int size = 0;
-                while (size - nVal < nheight)
+                int centerY = 0;
+                while (centerY - nVal < nheight)
                 {
                     if (nType == 0)
                     {
-                        color = GetPixel(q, size);//获得颜色
+                        color = GetPixel(q, centerY);//获得颜色
                     }
                     else
                     {
-                        color = GetColor(q, size, nMatrix, nSize);
+                        color = GetColor(q, centerY, nMatrix, nSize);
                     }
                     /***
                      * 2*nVal+1的正方形
                      * *****/
                     for (x = Math.Max(q - nVal, 0); x <= q + nVal && x < nwidth; ++x)
                     {
-                        for (y = Math.Max(size - nVal, 0); y <= size + nVal && y < nheight; ++y)
+                        for (y = Math.Max(centerY - nVal, 0); y <= centerY + nVal && y < nheight; ++y)
                         {
                             SetPixel(x, y, color);
                         }
                     }
-                    size = size + nSize;
+                    centerY = centerY + nSize;
                 }
                 q = q + nSize;
             }
@@ -794,7 +792,7 @@ namespace Alleza.Silverlight.ImageEffect
             double fRatio = nVal / len;
             double theta, r, fcos, fsin;
             int u, v, i, j;
-            const double threePoint = Math.PI / 180.0;//角度
+            const double radiansPerDegree = Math.PI / 180.0;//角度
             for (i = 0; i < nwidth; i++)
             {
                 for (j = 0; j < nheight; j++)
@@ -802,7 +800,7 @@ namespace Alleza.Silverlight.ImageEffect
                     u = i - X0;
                     v = j - Y0;
                     theta = Math.Sqrt((double)(u * u + v * v)) * fRatio;
-                    r = threePoint * theta;
+                    r = radiansPerDegree * theta;
                     fcos = Math.Cos(r);
                     fsin = Math.Sin(r);
 
@@ -901,9 +899,9 @@ namespace Alleza.Silverlight.ImageEffect
                     memcpy(r_val, ref tempR_val, rSize);
                     memcpy(g_val, ref tempG_val, rSize);
                     memcpy(b_val, ref tempB_val, rSize);
-                    QuickSort(ref tempR_val, nSize);
-                    QuickSort(ref tempG_val, nSize);
-                    QuickSort(ref tempB_val, nSize);
+                    BubbleSort(ref tempR_val, nSize);
+                    BubbleSort(ref tempG_val, nSize);
+                    BubbleSort(ref tempB_val, nSize);
                     // Alpha is the top byte of the last pixel that was read.
                     int color = p;
                     p = tempB_val[half] | tempG_val[half] << 8 | tempR_val[half] << 16 | color << 24;//取排序后的中值色彩
