@@ -263,10 +263,10 @@ namespace VideoCapture
 
         private void button40_Click(object sender, RoutedEventArgs e)
         {
-            ImageBrush TextureImage = new ImageBrush();
+            ImageBrush textureImage = new ImageBrush();
             BitmapImage bitmapImage = new BitmapImage(new Uri("/VideoCapture;component/Desert.jpg", UriKind.Relative));
-            TextureImage.ImageSource = bitmapImage;
-            videoCaptureControl1.ApplyTextureMapEffect(TextureImage, 2.27, 4.39, 0.39, 0.46, 1.0);
+            textureImage.ImageSource = bitmapImage;
+            videoCaptureControl1.ApplyTextureMapEffect(textureImage, 2.27, 4.39, 0.39, 0.46, 1.0);
         }
 
         private void button41_Click(object sender, RoutedEventArgs e)
