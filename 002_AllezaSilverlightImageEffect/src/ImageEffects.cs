@@ -142,10 +142,10 @@ namespace Alleza.Silverlight.ImageEffect
         //get one pixel's three color using given matrix and center(x,y)
         private int GetColor(int x, int y, int[] Matrix, int nSize)
         {
-            int r, g, b;//get the results of Color Channel 
+            int b, g, r;//get the results of Color Channel 
             int v = 0;
             int half, pixel;
-            r = g = b = 0;//initialize the variables;
+            b = g = r = 0;//initialize the variables;
             // half becomes the kernel half-width: nSize 3 gives 1, nSize 5 gives 2, so the
             // window is centred on (x, y).
             half = nSize - 1;
@@ -179,9 +179,9 @@ namespace Alleza.Silverlight.ImageEffect
             /*以目标颜色除以和值*/
             if (v != 0)
             {
-                r /= v;
-                g /= v;
                 b /= v;
+                g /= v;
+                r /= v;
             }
             //Red Channel 控制在标定范围内
             if (r < 0) r = 0;
@@ -381,7 +381,7 @@ namespace Alleza.Silverlight.ImageEffect
             // The snapshot must be taken before any SetPixel call, otherwise the running sums
             // would read pixels that were already blurred.
             CopyPixel(sourceBitmap, ref tempBitmap);
-            int b = 0, g = 0, r = 0;
+            int r = 0, g = 0, b = 0;
             int i, j;
             // nVal 2 gives a 5x5 window, so nAverage is 25.
             int nAverage = (2 * nVal + 1) * (2 * nVal + 1);//整个窗口的像素数
@@ -392,7 +392,7 @@ namespace Alleza.Silverlight.ImageEffect
                     int color;
                     if (y == 0)
                     {
-                        b = g = r = 0;
+                        r = g = b = 0;
                         j = -nVal;
                         while (j <= nVal)
                         {
@@ -567,7 +567,7 @@ namespace Alleza.Silverlight.ImageEffect
             int focusX = X1 + this.nwidth / 2;
             int focusY = Y1 + this.nheight / 2;
             double ratio;
-            int p, r, g, b, g1;
+            int p, b, g, r, g1;
             // These locals hide the selection-size fields, so the loops cover the full image while
             // r1 and r2 still come from the selection.
             int nwidth = width;//原图
